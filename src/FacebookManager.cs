@@ -237,6 +237,7 @@ public class FacebookManager : MonoBehaviour {
 				// The scores list needs myFacebook.id for SetMyScore, so it is requested only
 				// after the name arrives.
 				GetLeaderBoard(appID);
+				POSTMyInfo(1);
 			}
 			else if (apiQuery == "me/permissions")
 			{
@@ -297,6 +298,7 @@ public class FacebookManager : MonoBehaviour {
 		else
 		{
 			listWorld = JsonMapper.ToObject<FacebookListPlayed>(request.text);
+			GUIManager.instance.LoadWorld(listWorld);
 		}
 	}
 

@@ -891,6 +891,8 @@ public class GUIManager : MonoBehaviour {
     {
         if (show)
         {
+            rankClass.btnFriend.gameObject.SetActive(!show);
+            rankClass.btnWorld.gameObject.SetActive(show);
             rankClass.viewCamera.rootForBounds = rankClass.gridFriend.transform;
             if (loadedFriend)
             {

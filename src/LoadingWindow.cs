@@ -9,6 +9,7 @@ public class LoadingWindow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        StartCoroutine(PlayLogoAnim());
     }
 
     /// <summary>

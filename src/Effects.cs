@@ -1,0 +1,5 @@
+public enum Effects
+{
+    FOG,
+    Fever
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+    Lobby,
+    Playing,
+    Pause,
+    GameOver
+}

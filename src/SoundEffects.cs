@@ -1,0 +1,10 @@
+public enum SoundEffects
+{
+    BlockFalling,
+    DestroyBlockFever,
+    TimeOut,
+    StartFever,
+    GameOver,
+    Ready,
+    InRows
+}

@@ -1,0 +1,5 @@
+public enum SpecialBlock
+{
+    Color,
+    NoneColor
+}

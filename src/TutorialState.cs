@@ -1,0 +1,7 @@
+public enum TutorialState
+{
+    Rank,
+    Shop,
+    Main,
+    Result
+}
