@@ -179,12 +179,13 @@ public class GameHost
         return Active().Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
     }
 
-    static IEnumerable<GameObject> Active()
+    static IEnumerable<GameObject> Active(bool onScreen = false)
     {
         var stack = new Stack<GameObject>(Engine.Roots.Where(r => r.activeInHierarchy).Reverse());
         while (stack.Count > 0)
         {
             GameObject go = stack.Pop();
+            if (onScreen && Windows.Contains(go.name) && !IsWindowOnScreen(go)) continue;
             yield return go;
             foreach (Transform child in go.transform.Cast<Transform>().Reverse())
             {
@@ -206,16 +207,18 @@ public class GameHost
     public static string Show()
     {
         var s = new StringBuilder();
-        List<GameObject> active = Active().ToList();
+        List<GameObject> active = Active(true).ToList();
         if (GUIManager.instance != null && GameManager.instance != null)
             s.AppendLine("state: GUI " + GUIManager.instance.guiState + ", game " + GameManager.instance.gameState);
         s.AppendLine("windows: " + string.Join(", ", active.Where(IsWindowOnScreen).Select(g => g.name)));
+        s.AppendLine("buttons: " + string.Join(", ", active.Where(g => g.GetComponent<UIButton>() != null)
+            .Select(g => g.name + (g.GetComponent<UIButton>().isEnabled ? "" : " (disabled)"))));
         s.AppendLine("labels:");
         foreach (UILabel label in active.Select(g => g.GetComponent<UILabel>()).Where(l => l != null && l.enabled && l.text != ""))
         {
             s.AppendLine("  " + label.transform.parent.name + "/" + label.name + ": " + label.text);
         }
-        foreach (UIGrid grid in active.Select(g => g.GetComponent<UIGrid>()).Where(g => g != null))
+        foreach (UIGrid grid in active.Select(g => g.GetComponent<UIGrid>()).Where(g => g != null && g.transform.childCount > 0))
         {
             s.AppendLine(grid.name + ": " + string.Join(", ", grid.transform.Cast<Transform>().Where(r => r.gameObject.activeSelf).Select(Row)));
         }

@@ -162,9 +162,15 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+    }
 
-    /// <summary>Plays nothing aloud; it keeps the clip, volume and play position the game sets.</summary>
+    /// <summary>
+    /// Plays nothing aloud; it keeps the clip, volume and play position the game sets, and stops at
+    /// the end of a clip that does not loop.
+    /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -183,7 +189,13 @@ namespace UnityEngine
 
         void Update()
         {
-            if (isPlaying) time += Time.deltaTime;
+            if (!isPlaying) return;
+            time += Time.deltaTime;
+            if (clip != null && time >= clip.length)
+            {
+                if (loop) time -= clip.length;
+                else Stop();
+            }
         }
     }
 
