@@ -79,7 +79,7 @@ public class GameHost
                 TapAt(ItemSlot(int.Parse(words[1])));
                 break;
             case "click":
-                Click(words[1]);
+                Click(string.Join(" ", words.Skip(1)));
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -212,7 +212,10 @@ public class GameHost
             s.AppendLine("state: GUI " + GUIManager.instance.guiState + ", game " + GameManager.instance.gameState);
         s.AppendLine("windows: " + string.Join(", ", active.Where(IsWindowOnScreen).Select(g => g.name)));
         s.AppendLine("buttons: " + string.Join(", ", active.Where(g => g.GetComponent<UIButton>() != null)
-            .Select(g => g.name + (g.GetComponent<UIButton>().isEnabled ? "" : " (disabled)"))));
+            .Select(g => g.name + (g.GetComponent<UIButton>().isEnabled ? "" : " (disabled)") + Toggle(g))));
+        List<UISlider> sliders = active.Where(g => g.name.StartsWith("Slider")).Select(g => g.GetComponent<UISlider>()).ToList();
+        if (sliders.Count > 0)
+            s.AppendLine("sliders: " + string.Join(", ", sliders.Select(x => x.name + " " + x.value.ToString("0.00", CultureInfo.InvariantCulture))));
         s.AppendLine("labels:");
         foreach (UILabel label in active.Select(g => g.GetComponent<UILabel>()).Where(l => l != null && l.enabled && l.text != ""))
         {
@@ -238,6 +241,12 @@ public class GameHost
         if (!Windows.Contains(go.name)) return false;
         if (go.name == "SettingWindow") return GUIManager.instance.settingClass.opacitySetting.activeInHierarchy;
         return go.transform.localPosition.x < 10000;
+    }
+
+    static string Toggle(GameObject button)
+    {
+        UIToggle toggle = button.GetComponent<UIToggle>();
+        return toggle == null ? "" : toggle.value ? " [muted]" : " [on]";
     }
 
     static string Row(Transform row)

@@ -43,11 +43,60 @@ public sealed class Play : IDisposable
 
     public string Screen { get { return GameHost.Show(); } }
 
+    /// <summary>From the loading screen through the shop into a round that is running.</summary>
+    public Play StartRound()
+    {
+        return ToMain().Run("click PlayFromLoading", "wait 1", "click Ready", "wait 1", "click PlayFromShop", "wait 4.5");
+    }
+
     public string Saved(string file) { return File.ReadAllText(Path.Combine(Dir, file)); }
 
     public void Dispose()
     {
         Engine.Output = Console.Out;
         try { Directory.Delete(Dir, true); } catch (IOException) { }
+    }
+}
+
+/// <summary>Board helpers: tiles by column and row as the host's tap command counts them.</summary>
+public static class Board
+{
+    public static ColorHexagon Hex(int column, int row)
+    {
+        GameObject tile = GameHost.Tile(column, row);
+        return tile == null ? null : tile.GetComponent<ColorHexagon>();
+    }
+
+    public static string Sprite(int column, int row)
+    {
+        return GameHost.Tile(column, row).transform.Find("Sprite").GetComponent<UISprite>().spriteName;
+    }
+
+    /// <summary>
+    /// Recolours the board so that no two neighbours share a colour (colours 2-5), then gives the
+    /// listed tiles colour 1, through the game's own ChangeToNormalItem.
+    /// </summary>
+    public static void Paint(params (int column, int row)[] ones)
+    {
+        var done = new System.Collections.Generic.HashSet<ColorHexagon>();
+        for (int c = 1; c <= Scenes.Columns; c++)
+        {
+            for (int r = 1; r <= Scenes.Rows; r++)
+            {
+                ColorHexagon hex = Hex(c, r);
+                int colour = 2;
+                while (System.Array.Exists(hex.adjacentItems, n => n != null && done.Contains(n) && n.ID == colour)) colour++;
+                Set(c, r, colour);
+                done.Add(hex);
+            }
+        }
+        foreach (var (column, row) in ones) Set(column, row, 1);
+    }
+
+    public static void Set(int column, int row, int colour)
+    {
+        ColorHexagon hex = Hex(column, row);
+        hex.blockType = BlockType.None;
+        hex.ChangeToNormalItem(colour);
     }
 }
