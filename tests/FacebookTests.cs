@@ -1,0 +1,77 @@
+using System.IO;
+using Facebook;
+using UnityEngine;
+using Xunit;
+
+public class FacebookTests
+{
+    const string Graph = "{\"me\":{\"id\":\"1\",\"name\":\"Ann\",\"score\":5},\"friends\":["
+        + "{\"id\":\"2\",\"name\":\"Ben\",\"score\":50},{\"id\":\"3\",\"name\":\"Cat\",\"score\":90},"
+        + "{\"id\":\"4\",\"name\":\"Dan\",\"score\":7},{\"id\":\"5\",\"name\":\"Eve\"}]}";
+
+    static string GraphFile()
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, Graph);
+        return file;
+    }
+
+    [Fact]
+    public void SigningInShowsTheNameAndTheSortedFriendRowsSwitchesGridsAndSigningOutClearsThem()
+    {
+        using (var play = new Play(GraphFile()))
+        {
+            play.ToMain();
+            SaveManager.MyProfile.BestScore = 60;
+            SaveManager.SaveProfile();
+            play.Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 1");
+            string screen = play.Screen;
+            Assert.Contains("TopBar/FacebookName: Ann", screen);
+            Assert.Contains("GridFriend: Cat [rank1], Ann [rank2], Ben [rank3], Dan", screen);
+            Assert.Contains("Ann/Score: 60", screen);
+            Assert.DoesNotContain("Dan [", screen);
+            Assert.Contains("buttons: Ready, Setting, ExitGame, RankWorld", screen);
+            Assert.False(GUIManager.instance.rankClass.loadingIcon.activeSelf);
+
+            play.Run("click RankWorld", "click RankFriend", "wait 0.1");
+            Assert.Contains("buttons: Ready, Setting, ExitGame, RankWorld", play.Screen);
+            Assert.Contains("GridFriend: Cat [rank1]", play.Screen);
+
+            play.Run("click Setting", "wait 0.5", "click LogoutFacebook", "click CloseSetting", "wait 0.5");
+            Assert.Contains("buttons: Ready, Setting, ExitGame, LoginFacebook, RankWorld", play.Screen);
+            Assert.DoesNotContain("GridFriend", play.Screen);
+            Assert.False(FB.IsLoggedIn);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+
+    [Fact]
+    public void ACancelledLoginShowsTheLoginButtonAgain()
+    {
+        using (var play = new Play())
+        {
+            play.ToMain().Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 0.5");
+            Assert.Contains("LoginFacebook", play.Screen);
+            Assert.False(GUIManager.instance.rankClass.loadingIcon.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AfterSignInThePlayersInfoGoesToTheRankingServerAndItsListShowsOnRankWorld()
+    {
+        using (var server = new RankServer(18080))
+        using (var play = new Play(GraphFile(), server.Url))
+        {
+            play.ToMain();
+            SaveManager.MyProfile.BestScore = 60;
+            SaveManager.SaveProfile();
+            new WWW(server.Url, System.Text.Encoding.UTF8.GetBytes("{\"userid\":\"9\",\"username\":\"Zed\",\"score\":300}"), null);
+            play.Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 1", "click RankWorld", "wait 0.5");
+            Assert.Contains("GridWorld: Zed [rank1], Ann [rank2]", play.Screen);
+            Assert.Contains("Ann/Score: 60", play.Screen);
+            Assert.DoesNotContain("GridFriend", play.Screen);
+            Assert.Contains("buttons: Ready, Setting, ExitGame, RankFriend", play.Screen);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
