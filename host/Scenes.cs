@@ -283,10 +283,13 @@ public static class Scenes
         return tile;
     }
 
-    /// <summary>Row anchors of the staggered hex grid: odd columns sit half a row lower.</summary>
+    /// <summary>
+    /// Row anchors of the staggered hex grid: odd columns sit half a row higher, as
+    /// ColumnScript.AssignNeighbours links them.
+    /// </summary>
     public static Vector3 Anchor(int column, int row)
     {
-        return new Vector3(-276 + 92 * column, 290 - 116 * row - (column % 2 == 1 ? 58 : 0), 0);
+        return new Vector3(-276 + 92 * column, 260 - 116 * row + (column % 2 == 1 ? 58 : 0), 0);
     }
 
     static GameObject ColumnPrefab(int column)

@@ -73,24 +73,21 @@ public static class Board
     }
 
     /// <summary>
-    /// Recolours the board so that no two neighbours share a colour (colours 2-5), then gives the
-    /// listed tiles colour 1, through the game's own ChangeToNormalItem.
+    /// Recolours the board with colours 3-5 so that no two neighbours share a colour, then gives
+    /// the listed tiles colour 1, through the game's own ChangeToNormalItem.
     /// </summary>
     public static void Paint(params (int column, int row)[] ones)
     {
-        var done = new System.Collections.Generic.HashSet<ColorHexagon>();
-        for (int c = 1; c <= Scenes.Columns; c++)
+        for (int c = 0; c < Scenes.Columns; c++)
         {
-            for (int r = 1; r <= Scenes.Rows; r++)
-            {
-                ColorHexagon hex = Hex(c, r);
-                int colour = 2;
-                while (System.Array.Exists(hex.adjacentItems, n => n != null && done.Contains(n) && n.ID == colour)) colour++;
-                Set(c, r, colour);
-                done.Add(hex);
-            }
+            for (int r = 0; r < Scenes.Rows; r++) Set(c + 1, r + 1, (c + 2 * (r - (c + (c & 1)) / 2) % 3 + 3) % 3 + 3);
         }
-        foreach (var (column, row) in ones) Set(column, row, 1);
+        Group(1, ones);
+    }
+
+    public static void Group(int colour, params (int column, int row)[] tiles)
+    {
+        foreach (var (column, row) in tiles) Set(column, row, colour);
     }
 
     public static void Set(int column, int row, int colour)
