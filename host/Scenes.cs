@@ -394,25 +394,15 @@ public static class Scenes
         manager.charTutorial = character;
 
         var rank = new RankTutorial();
-        rank.rankWindow = Obj("TutorialRankWindow", t);
-        rank.rankWindowTweenRotation = Tween<TweenRotation>(rank.rankWindow, 0.6f);
-        rank.opacity = Sprite("Opacity", rank.rankWindow.transform, "opacity", 0, 0);
-        rank.opacity.gameObject.SetActive(false);
-        GameObject ready = TutorialButton(TutorialClickType.Ready, rank.rankWindow.transform);
+        GameObject ready = TutorialWindow("TutorialRankWindow", t, true, TutorialClickType.Ready,
+            out rank.rankWindow, out rank.rankWindowTweenRotation, out rank.opacity, out rank.bgReady, out rank.lblReady);
         rank.btnReady = ready.GetComponent<UIButton>();
-        rank.bgReady = Sprite("Background", ready.transform, "button", 0, 0);
-        rank.lblReady = Label("Label", ready.transform, "Ready", 0, 0);
         manager.rankTutorial = rank;
 
         var shop = new ShopTutorial();
-        shop.shopWindow = Obj("TutorialShopWindow", t, false);
-        shop.shopWindowTweenRotation = Tween<TweenRotation>(shop.shopWindow, 0.6f);
-        shop.opacity = Sprite("Opacity", shop.shopWindow.transform, "opacity", 0, 0);
-        shop.opacity.gameObject.SetActive(false);
-        GameObject play = TutorialButton(TutorialClickType.Play, shop.shopWindow.transform);
+        GameObject play = TutorialWindow("TutorialShopWindow", t, false, TutorialClickType.Play,
+            out shop.shopWindow, out shop.shopWindowTweenRotation, out shop.opacity, out shop.bgPlay, out shop.lblPlay);
         shop.btnPlay = play.GetComponent<UIButton>();
-        shop.bgPlay = Sprite("Background", play.transform, "button", 0, 0);
-        shop.lblPlay = Label("Label", play.transform, "Play", 0, 0);
         manager.shopTutorial = shop;
 
         var main = new MainTutorial();
@@ -448,6 +438,22 @@ public static class Scenes
         Label("Result", result.resultWindow.transform, "96", 0, 200);
         manager.resultTutorial = result;
         return root;
+    }
+
+    /// <summary>A tutorial screen with its overlay and its one button, which it returns.</summary>
+    static GameObject TutorialWindow(string name, Transform parent, bool active, TutorialClickType type, out GameObject window,
+        out TweenRotation rotation, out UIWidget opacity, out UIWidget background, out UILabel label)
+    {
+        window = Obj(name, parent, active);
+        rotation = Tween<TweenRotation>(window, 0.6f);
+        opacity = Sprite("Opacity", window.transform, "opacity", 0, 0);
+        opacity.gameObject.SetActive(false);
+        GameObject button = Obj(type.ToString(), window.transform, true, 0, -500);
+        button.AddComponent<TutorialEventReceiver>().clickType = type;
+        button.AddComponent<UIButton>();
+        background = Sprite("Background", button.transform, "button", 0, 0);
+        label = Label("Label", button.transform, type.ToString(), 0, 0);
+        return button;
     }
 
     /// <summary>The demo board: the three tiles of the normal-tap demo share colour 1.</summary>
@@ -500,14 +506,6 @@ public static class Scenes
     {
         GameObject button = Obj(type.ToString(), parent, true, x, y);
         button.AddComponent<GUIClickEventReceiver>().clickType = type;
-        button.AddComponent<UIButton>();
-        return button;
-    }
-
-    static GameObject TutorialButton(TutorialClickType type, Transform parent)
-    {
-        GameObject button = Obj(type.ToString(), parent, true, 0, -500);
-        button.AddComponent<TutorialEventReceiver>().clickType = type;
         button.AddComponent<UIButton>();
         return button;
     }
