@@ -59,7 +59,11 @@ public class FacebookTests
     [Fact]
     public void AfterSignInThePlayersInfoGoesToTheRankingServerAndItsListShowsOnRankWorld()
     {
-        using (var server = new RankServer(18080))
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using (var server = new RankServer(port))
         using (var play = new Play(GraphFile(), server.Url))
         {
             play.ToMain();

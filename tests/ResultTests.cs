@@ -49,6 +49,22 @@ public class ResultTests
     }
 
     [Fact]
+    public void BombsLeftAtZeroBurstBeforeTheResult()
+    {
+        using (var play = new Play().StartRound())
+        {
+            Board.Paint((6, 1), (6, 2), (6, 3));
+            ColorHexagon bomb = Board.Hex(4, 3);
+            bomb.ChangeToSpecialItem(BlockType.BigBomb, SpecialBlock.Color, bomb.ID);
+            GameManager.instance.time = 0.05f;
+            play.Run("wait 0.2");
+            Assert.True(bomb == null);
+            play.Run("wait 1.5");
+            Assert.Contains("ResultWindow/MyScore: 190", play.Screen);
+        }
+    }
+
+    [Fact]
     public void PauseStopsTheTimerResumeGoesOnRetryDealsANewRoundAndPlayAgainGoesToRank()
     {
         using (var play = new Play().StartRound())
