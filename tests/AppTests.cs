@@ -68,9 +68,7 @@ public class AppTests
     {
         using (var play = new Play())
         {
-            play.ToMain();
-            SaveManager.MyProfile.Coin = 60;
-            SaveManager.SaveProfile();
+            play.ToMain().Profile(p => { p.Coin = 60; });
             play.Run("click PlayFromLoading", "wait 0.5", "click Ready", "wait 1", "click BuyItem#1", "wait 0.5");
             play.Run("click BackFromShop", "wait 1", "click Setting", "wait 0.5", "click OpenConfig", "wait 0.5", "slide SliderSFX 0.3");
 

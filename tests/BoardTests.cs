@@ -73,10 +73,7 @@ public class BoardTests
     {
         using (var play = new Play())
         {
-            play.ToMain();
-            SaveManager.MyProfile.Items = new[] { 1, 2, 1, 1, 1 };
-            SaveManager.MyProfile.Level = 5;
-            SaveManager.SaveProfile();
+            play.ToMain().Profile(p => { p.Items = new[] { 1, 2, 1, 1, 1 }; p.Level = 5; });
             play.StartRound();
             Board.Paint((1, 1), (1, 2), (1, 3));
             play.Run("item 1", "wait 1");
@@ -90,8 +87,7 @@ public class BoardTests
             play.Run("item 3", "wait 0.1");
             Assert.Contains(BlockType.ColorBomb, Enumerable.Range(0, 42).Select(i => Board.Hex(i % 7 + 1, i / 7 + 1).blockType));
 
-            SaveManager.MyProfile.Items = new[] { 0, 0, 0, 1, 1 };
-            SaveManager.SaveProfile();
+            play.Profile(p => { p.Items = new[] { 0, 0, 0, 1, 1 }; });
             play.Run("click PauseGame", "click Retry", "wait 4.5", "item 1", "item 2", "wait 0.1");
             kinds = Enumerable.Range(0, 42).Select(i => Board.Hex(i % 7 + 1, i / 7 + 1).blockType).ToList();
             Assert.Contains(BlockType.BigBomb, kinds);

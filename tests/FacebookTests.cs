@@ -9,21 +9,12 @@ public class FacebookTests
         + "{\"id\":\"2\",\"name\":\"Ben\",\"score\":50},{\"id\":\"3\",\"name\":\"Cat\",\"score\":90},"
         + "{\"id\":\"4\",\"name\":\"Dan\",\"score\":7},{\"id\":\"5\",\"name\":\"Eve\"}]}";
 
-    static string GraphFile()
-    {
-        string file = Path.GetTempFileName();
-        File.WriteAllText(file, Graph);
-        return file;
-    }
-
     [Fact]
     public void SigningInShowsTheNameAndTheSortedFriendRowsSwitchesGridsAndSigningOutClearsThem()
     {
-        using (var play = new Play(GraphFile()))
+        using (var play = new Play(Play.GraphFile(Graph)))
         {
-            play.ToMain();
-            SaveManager.MyProfile.BestScore = 60;
-            SaveManager.SaveProfile();
+            play.ToMain().Profile(p => { p.BestScore = 60; });
             play.Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 1");
             string screen = play.Screen;
             Assert.Contains("TopBar/FacebookName: Ann", screen);
@@ -64,11 +55,9 @@ public class FacebookTests
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         using (var server = new RankServer(port))
-        using (var play = new Play(GraphFile(), server.Url))
+        using (var play = new Play(Play.GraphFile(Graph), server.Url))
         {
-            play.ToMain();
-            SaveManager.MyProfile.BestScore = 60;
-            SaveManager.SaveProfile();
+            play.ToMain().Profile(p => { p.BestScore = 60; });
             new WWW(server.Url, System.Text.Encoding.UTF8.GetBytes("{\"userid\":\"9\",\"username\":\"Zed\",\"score\":300}"), null);
             play.Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 1", "click RankWorld", "wait 0.5");
             Assert.Contains("GridWorld: Zed [rank1], Ann [rank2]", play.Screen);

@@ -43,6 +43,22 @@ public sealed class Play : IDisposable
 
     public string Screen { get { return GameHost.Show(); } }
 
+    /// <summary>Changes the saved profile, as an earlier run would have left it.</summary>
+    public Play Profile(Action<PlayerProfile> change)
+    {
+        change(SaveManager.MyProfile);
+        SaveManager.SaveProfile();
+        return this;
+    }
+
+    /// <summary>A Facebook graph file for the sign-in stand-in.</summary>
+    public static string GraphFile(string json)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllText(file, json);
+        return file;
+    }
+
     /// <summary>From the loading screen through the shop into a round that is running.</summary>
     public Play StartRound()
     {

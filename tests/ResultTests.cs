@@ -7,14 +7,10 @@ public class ResultTests
     [Fact]
     public void AtZeroTheResultShowsScoresEarningsAndLevelUpsSavesThemAndPostsTheScore()
     {
-        string graph = System.IO.Path.GetTempFileName();
-        System.IO.File.WriteAllText(graph, "{\"me\":{\"id\":\"1\",\"name\":\"Ann\",\"score\":5},\"friends\":[{\"id\":\"2\",\"name\":\"Ben\",\"score\":50}]}");
+        string graph = Play.GraphFile("{\"me\":{\"id\":\"1\",\"name\":\"Ann\",\"score\":5},\"friends\":[{\"id\":\"2\",\"name\":\"Ben\",\"score\":50}]}");
         using (var play = new Play(graph))
         {
-            play.ToMain();
-            SaveManager.MyProfile.Exp = 995;
-            SaveManager.MyProfile.Coin = 7;
-            SaveManager.SaveProfile();
+            play.ToMain().Profile(p => { p.Exp = 995; p.Coin = 7; });
             play.Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 1");
             play.Run("click Ready", "wait 1", "click PlayFromShop", "wait 4.5");
             Board.Paint((1, 1), (1, 2), (1, 3), (1, 4), (1, 5), (1, 6), (2, 1), (2, 2), (2, 3), (2, 4), (6, 1), (6, 2), (6, 3));

@@ -37,10 +37,7 @@ public class RulesTests
     {
         using (var play = new Play().ToMain())
         {
-            SaveManager.MyProfile.Level = 20;
-            SaveManager.MyProfile.Exp = 2990;
-            SaveManager.MyProfile.BestScore = 500;
-            SaveManager.SaveProfile();
+            play.Profile(p => { p.Level = 20; p.Exp = 2990; p.BestScore = 500; });
             GameManager.instance.SetCommonData();
             GameManager.numberOfItemsPoppedInaRow = 10;
             GameManager.instance.AddScore();

@@ -10,10 +10,7 @@ public class ShopTests
     {
         using (var play = new Play())
         {
-            play.ToMain();
-            SaveManager.MyProfile.Level = 3;
-            SaveManager.MyProfile.Coin = 120;
-            SaveManager.SaveProfile();
+            play.ToMain().Profile(p => { p.Level = 3; p.Coin = 120; });
             play.Run("click PlayFromLoading", "wait 0.5", "click Ready", "wait 1");
             string screen = play.Screen;
             Assert.Contains("windows: TopWindow, ShopWindow", screen);
