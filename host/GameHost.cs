@@ -127,11 +127,28 @@ public class GameHost
         Frame();
     }
 
-    /// <summary>The tile at column, row (1-based, row 1 at the top) of the board on screen.</summary>
+    /// <summary>
+    /// The tile drawn at column, row (1-based, row 1 at the top) of the board on screen: of the
+    /// tiles standing nearest that row's anchor, the closest.
+    /// </summary>
     public static GameObject Tile(int column, int row)
     {
         ColorHexagon[] board = Board(column - 1);
-        return board != null && row >= 1 && row <= board.Length && board[row - 1] != null ? board[row - 1].gameObject : null;
+        if (board == null) return null;
+        return board.Where(t => t != null && t.transform.parent != null && RowOf(t, column) == row)
+            .OrderBy(t => Distance(t, column, row)).Select(t => t.gameObject).FirstOrDefault();
+    }
+
+    static int RowOf(ColorHexagon tile, int column)
+    {
+        return Enumerable.Range(1, Scenes.Rows).OrderBy(r => Distance(tile, column, r)).First();
+    }
+
+    /// <summary>How far the tile stands from the row's anchor: the column's SpriteN, or where the scene put the tutorial's tiles.</summary>
+    static float Distance(ColorHexagon tile, int column, int row)
+    {
+        Transform anchor = tile.transform.parent.Find("Sprite" + row);
+        return (tile.transform.localPosition - (anchor != null ? anchor.localPosition : Scenes.Anchor(column - 1, row - 1))).sqrMagnitude;
     }
 
     static ColorHexagon[] Board(int column)
@@ -142,10 +159,14 @@ public class GameHost
             TutorialColumnScript[] columns = TutorialColumnManager.instance.tutorialColumns;
             return column >= 0 && column < columns.Length ? columns[column].ColorHexagonsList : null;
         }
-        if (ColumnManager.instance == null || ColumnManager.instance.gameColumns == null || !ColumnManager.instance.gameObject.activeInHierarchy) return null;
-        ColumnScript[] game = ColumnManager.instance.gameColumns;
-        if (column < 0 || column >= game.Length || game[column] == null || game[column].ColorHexagonsList == null) return null;
+        ColumnScript[] game = GameColumns();
+        if (game == null || column < 0 || column >= game.Length || game[column] == null || game[column].ColorHexagonsList == null) return null;
         return game[column].ColorHexagonsList.ToArray();
+    }
+
+    static ColumnScript[] GameColumns()
+    {
+        return ColumnManager.instance == null || !ColumnManager.instance.gameObject.activeInHierarchy ? null : ColumnManager.instance.gameColumns;
     }
 
     static GameObject ItemSlot(int slot)
@@ -213,11 +234,15 @@ public class GameHost
         s.AppendLine("windows: " + string.Join(", ", active.Where(IsWindowOnScreen).Select(g => g.name)));
         s.AppendLine("buttons: " + string.Join(", ", active.Where(g => g.GetComponent<UIButton>() != null)
             .Select(g => g.name + (g.GetComponent<UIButton>().isEnabled ? "" : " (disabled)") + Toggle(g))));
-        List<UISlider> sliders = active.Where(g => g.name.StartsWith("Slider")).Select(g => g.GetComponent<UISlider>()).ToList();
+        List<UISlider> sliders = active.Select(g => g.GetComponent<UISlider>()).Where(x => x != null).ToList();
         if (sliders.Count > 0)
             s.AppendLine("sliders: " + string.Join(", ", sliders.Select(x => x.name + " " + x.value.ToString("0.00", CultureInfo.InvariantCulture))));
+        // The board's tiles and anchors are drawn below, as the board.
+        s.AppendLine("sprites: " + string.Join(", ", active.Where(g => !OnBoard(g.transform))
+            .Select(g => g.GetComponent<UISprite>()).Where(Drawn).Select(x => (x.transform.parent != null ? x.transform.parent.name + "/" : "") + x.name + " " + x.spriteName
+            + (x.GetComponent<UISpriteAnimation>() != null && x.GetComponent<UISpriteAnimation>().enabled ? " (animating)" : ""))));
         s.AppendLine("labels:");
-        foreach (UILabel label in active.Select(g => g.GetComponent<UILabel>()).Where(l => l != null && l.enabled && l.text != ""))
+        foreach (UILabel label in active.Select(g => g.GetComponent<UILabel>()).Where(l => Drawn(l) && l.text != ""))
         {
             s.AppendLine("  " + label.transform.parent.name + "/" + label.name + ": " + label.text);
         }
@@ -234,6 +259,12 @@ public class GameHost
                 (a.isPlaying ? a.clip.name + (a.loop ? " (loop)" : "") : "-") + " vol " + a.volume.ToString("0.00", CultureInfo.InvariantCulture))));
         }
         return s.ToString();
+    }
+
+    /// <summary>A widget that is enabled and not faded out.</summary>
+    static bool Drawn(UIWidget widget)
+    {
+        return widget != null && widget.enabled && widget.alpha > 0;
     }
 
     static bool IsWindowOnScreen(GameObject go)
@@ -258,6 +289,11 @@ public class GameHost
         return row.name;
     }
 
+    static bool OnBoard(Transform t)
+    {
+        return t != null && (t.GetComponent<ColumnScript>() != null || t.GetComponent<TutorialColumnScript>() != null || OnBoard(t.parent));
+    }
+
     static string BoardText()
     {
         if (Board(0) == null) return null;
@@ -279,6 +315,7 @@ public class GameHost
                 }
                 s.Append(" " + token.PadRight(8));
             }
+            if (GameColumns() != null && GameColumns().Any(c => c != null && c.transform.Find("Sprite" + r).GetComponent<UISprite>().spriteName == "fever-block")) s.Append(" fever");
             s.AppendLine();
         }
         return s.ToString();

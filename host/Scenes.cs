@@ -435,7 +435,6 @@ public static class Scenes
         result.resultWindow = Obj("TutorialResultWindow", t, false);
         result.opacity = Sprite("Opacity", result.resultWindow.transform, "opacity", 0, 0);
         result.opacity.gameObject.SetActive(false);
-        Label("Result", result.resultWindow.transform, "96", 0, 200);
         manager.resultTutorial = result;
         return root;
     }

@@ -13,7 +13,7 @@ public class SettingTests
             play.ToMain().Run("click PlayFromLoading", "wait 0.5", "click Setting", "wait 0.5");
             Assert.Contains("windows: TopWindow, RankWindow, SettingWindow", play.Screen);
             play.Run("click OpenConfig", "wait 0.5");
-            Assert.Contains("sliders: SliderBGM 0.50, SliderSFX 0.50", play.Screen);
+            Assert.Contains("SliderBGM 0.50, SliderSFX 0.50", play.Screen);
             play.Run("slide SliderBGM 0.8", "click SoundSFX", "wait 0.1");
             Assert.Contains("SoundBGM [on], SoundSFX [muted]", play.Screen);
             Assert.Contains("audio: - vol 0.80; - vol 0.00; - vol 0.00; - vol 0.00", play.Screen);
@@ -25,7 +25,7 @@ public class SettingTests
             play.Start().Run("wait 3.1");
             Assert.Contains("audio: - vol 0.80; - vol 0.00; - vol 0.00; - vol 0.00", play.Screen);
             play.Run("click PlayFromLoading", "wait 0.5", "click Setting", "wait 0.5", "click OpenConfig", "wait 0.5");
-            Assert.Contains("sliders: SliderBGM 0.80, SliderSFX 0.00", play.Screen);
+            Assert.Contains("SliderBGM 0.80, SliderSFX 0.00", play.Screen);
             Assert.Contains("SoundBGM [on], SoundSFX [muted]", play.Screen);
             Assert.Empty(Engine.Errors);
         }
