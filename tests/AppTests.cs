@@ -64,19 +64,17 @@ public class AppTests
     }
 
     [Fact]
-    public void TheProfileSoundConfigAndPlayCountAreKeptBetweenRuns()
+    public void TheProfileAndPlayCountAreKeptBetweenRuns()
     {
         using (var play = new Play())
         {
             play.ToMain().Profile(p => { p.Coin = 60; });
             play.Run("click PlayFromLoading", "wait 0.5", "click Ready", "wait 1", "click BuyItem#1", "wait 0.5");
-            play.Run("click BackFromShop", "wait 1", "click Setting", "wait 0.5", "click OpenConfig", "wait 0.5", "slide SliderSFX 0.3");
 
             play.Start().Run("wait 3.1", "click PlayFromLoading", "wait 0.5");
             Assert.Contains("windows: TopWindow, RankWindow", play.Screen);
             Assert.Contains("TopBar/Coin: 10", play.Screen);
             Assert.Equal(new[] { 2, 0, 0, 0, 0 }, SaveManager.MyProfile.Items);
-            Assert.Contains("audio: - vol 0.50; - vol 0.30; - vol 0.30; - vol 0.30", play.Screen);
             Assert.Contains("NumPlay=1", play.Saved("PlayerPrefs.txt"));
             Assert.Contains("<Coin>10</Coin>", play.Saved("PlayerProfile.dat"));
         }

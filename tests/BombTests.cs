@@ -53,7 +53,14 @@ public class BombTests
         using (var play = new Play().StartRound())
         {
             Assert.True(Has(BlockType.PaintBomb));
-            Board.Paint((1, 1), (1, 2), (1, 3), (1, 4), (1, 5), (1, 6), (2, 1), (2, 2), (2, 3), (2, 4), (2, 5), (2, 6), (5, 1), (5, 2), (5, 3));
+            (int, int)[] eleven = { (1, 1), (1, 2), (1, 3), (1, 4), (1, 5), (1, 6), (2, 1), (2, 2), (2, 3), (2, 4), (2, 5) };
+            Board.Paint((5, 1), (5, 2), (5, 3));
+            Board.Group(2, eleven);
+            play.Run("tap 1 1");
+            Assert.Equal(18f, GameManager.instance.power, 0.5f);
+            play.Run("wait 1");
+            Assert.False(Has(BlockType.LinearBomb));
+            Board.Paint(eleven.Concat(new[] { (2, 6), (5, 1), (5, 2), (5, 3) }).ToArray());
             play.Run("tap 1 1", "wait 1");
             Assert.True(Has(BlockType.LinearBomb));
             Assert.False(Has(BlockType.BigBomb));

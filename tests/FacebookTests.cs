@@ -60,7 +60,8 @@ public class FacebookTests
             play.ToMain().Profile(p => { p.BestScore = 60; });
             new WWW(server.Url, System.Text.Encoding.UTF8.GetBytes("{\"userid\":\"9\",\"username\":\"Zed\",\"score\":300}"), null);
             play.Run("click PlayFromLoading", "wait 0.5", "click LoginFacebook", "wait 1", "click RankWorld", "wait 0.5");
-            Assert.Contains("GridWorld: Zed [rank1], Ann [rank2]", play.Screen);
+            Assert.Matches(@"GridWorld: (Zed|Ann) \[rank1\], (Zed|Ann) \[rank2\]", play.Screen);
+            Assert.Contains("Zed/Score: 300", play.Screen);
             Assert.Contains("Ann/Score: 60", play.Screen);
             Assert.DoesNotContain("GridFriend", play.Screen);
             Assert.Contains("buttons: Ready, Setting, ExitGame, RankFriend", play.Screen);

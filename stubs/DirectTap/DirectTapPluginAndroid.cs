@@ -43,11 +43,11 @@ public static class DirectTapPluginAndroid
     public class FullScreen
     {
         protected bool useListener;
-        protected bool noWait;
 
         public void SetUseListener(bool value) { useListener = value; }
 
-        public void SetNoWait(bool value) { noWait = value; }
+        /// <summary>With no ad to show there is nothing to wait for.</summary>
+        public void SetNoWait(bool value) { }
 
         public virtual void Show()
         {

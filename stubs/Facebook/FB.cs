@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 
     public class FBResult
     {
@@ -83,14 +83,13 @@ namespace Facebook
 
         public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm form)
         {
-            API(query, method, callback, form.fields);
+            API(query, method, callback);
         }
 
         public static void Feed(string linkCaption = "", string picture = "", string linkName = "", string link = "",
             string linkDescription = "", FacebookDelegate callback = null)
         {
-            Debug.Log("FB.Feed " + link + " " + linkName);
-            Answer(callback, IsLoggedIn ? new FBResult("{\"post_id\":\"" + UserId + "_feed\"}") : new FBResult("", "not logged in"));
+            API("me/feed", HttpMethod.POST, callback);
         }
 
         static void Answer(FacebookDelegate callback, FBResult result)
@@ -112,10 +111,6 @@ namespace Facebook
                 me["score"] = value;
                 return Json(new { success = true });
             }
-            if ((query == "me/feed" || query == "me/photos") && method == HttpMethod.POST)
-                return Json(new { id = UserId + "_" + query.Substring(3) });
-            if (query == "me/permissions" && method == HttpMethod.GET)
-                return Json(new { data = new[] { "public_profile", "email", "user_friends", "publish_actions" }.Select(p => new { permission = p, status = "granted" }) });
             if (query.EndsWith("/scores") && method == HttpMethod.GET)
             {
                 string owner = query.Substring(0, query.Length - "/scores".Length);

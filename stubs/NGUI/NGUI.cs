@@ -17,10 +17,6 @@ public class UIWidget : MonoBehaviour
 
     public int depth { get { return mDepth; } set { mDepth = value; } }
 
-    public int width { get { return mWidth; } set { mWidth = value; } }
-
-    public int height { get { return mHeight; } set { mHeight = value; } }
-
     public void SetDimensions(int w, int h)
     {
         mWidth = w;
@@ -191,11 +187,11 @@ public class UISpriteAnimation : MonoBehaviour
 
 /// <summary>
 /// Moves a factor from 0 to 1 over duration while enabled and applies it; Once stops and disables
-/// itself at the end, Loop starts again, PingPong turns back.
+/// itself at the end, PingPong turns back.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, PingPong }
 
     public Style style = Style.Once;
     public float duration = 1f;
@@ -223,8 +219,7 @@ public abstract class UITweener : MonoBehaviour
     {
         float step = duration > 0 ? Time.deltaTime / duration : 1f;
         factor += step * (amountPerDelta < 0 ? -1 : 1);
-        if (style == Style.Loop && factor > 1f) factor -= 1f;
-        else if (style == Style.PingPong && (factor > 1f || factor < 0f))
+        if (style == Style.PingPong && (factor > 1f || factor < 0f))
         {
             factor = factor > 1f ? 2f - factor : -factor;
             amountPerDelta = -amountPerDelta;

@@ -9,7 +9,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, Android, IPhonePlayer }
+    public enum RuntimePlatform { WindowsEditor, Android }
 
     /// <summary>Runs as the game's target, an Android phone; paths come from the host.</summary>
     public static class Application
@@ -100,12 +100,7 @@ namespace UnityEngine
         public byte[] data;
     }
 
-    public sealed class WWWForm
-    {
-        internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
-
-        public void AddField(string name, string value) { fields[name] = value; }
-    }
+    public sealed class WWWForm { }
 
     /// <summary>
     /// Fetches file:// and http(s):// addresses for real. The request completes before the next

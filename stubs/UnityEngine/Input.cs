@@ -6,13 +6,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, B, Escape }
+    public enum KeyCode { B, Escape }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -36,7 +35,7 @@ namespace UnityEngine
         /// <summary>A finger put down at a screen point this frame; the engine also reports it as the mouse.</summary>
         public static void Tap(Vector3 screenPoint)
         {
-            touchList.Add(new Touch { fingerId = touchList.Count, position = screenPoint, phase = TouchPhase.Began });
+            touchList.Add(new Touch { position = screenPoint, phase = TouchPhase.Began });
             Press(screenPoint);
         }
 
@@ -59,23 +58,19 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin, direction;
-
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 origin;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-
-        public Vector3 point { get; internal set; }
     }
 
     public class Camera : Behaviour
     {
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, -1000f), new Vector3(0, 0, 1));
+            return new Ray { origin = new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, -1000f) };
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -88,7 +83,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
@@ -104,15 +98,15 @@ namespace UnityEngine
                 foreach (BoxCollider box in root.GetComponentsInChildren<BoxCollider>())
                 {
                     if (!box.enabled) continue;
-                    Vector3 c = box.transform.position + box.center;
+                    Vector3 c = box.transform.position;
                     Vector3 half = Vector3.Scale(box.transform.lossyScale, box.size) * 0.5f;
                     if (System.Math.Abs(x - c.x) > System.Math.Abs(half.x) || System.Math.Abs(y - c.y) > System.Math.Abs(half.y)) continue;
                     if (c.z - ray.origin.z > distance) continue;
-                    if (best == null || c.z < best.transform.position.z + best.center.z) best = box;
+                    if (best == null || c.z < best.transform.position.z) best = box;
                 }
             }
             if (best == null) return false;
-            hit = new RaycastHit { collider = best, point = new Vector3(x, y, best.transform.position.z) };
+            hit = new RaycastHit { collider = best };
             return true;
         }
     }

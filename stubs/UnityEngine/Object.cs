@@ -252,8 +252,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
         public static void print(object message) { Debug.Log(message); }
     }
 

@@ -93,8 +93,6 @@ namespace UnityEngine
 
         public static float Max(float a, float b) { return Math.Max(a, b); }
 
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-
         public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * t; }
