@@ -93,6 +93,7 @@ public class AudioManager : MonoBehaviour
             case SoundEffects.Ready:
                 tmp = ready;
                 soundEffectsAudio[0].clip = tmp;
+                soundEffectsAudio[0].loop = false;
                 soundEffectsAudio[0].Play();
                 break;
             default:

@@ -413,7 +413,7 @@ public class ColumnScript : MonoBehaviour
     private void StartMovingDownOldPart()
     {
         // Existing tiles now sit from index numberOfItemsToAdd onward. A null in an unavailable
-        // row in this range would throw when blockType is read.
+        // row in this range is passed over.
         for (int i = numberOfItemsToAdd; i < ColorHexagonsList.Count; ++i)
         {
             if (itemAvailability[i] >= 1)
@@ -421,7 +421,7 @@ public class ColumnScript : MonoBehaviour
                 iTween.MoveTo(ColorHexagonsList[i].gameObject, blockParents[i].position, 0.05f);
             }
 
-            if (ColorHexagonsList[i].blockType == BlockType.PaintBomb)
+            if (ColorHexagonsList[i] != null && ColorHexagonsList[i].blockType == BlockType.PaintBomb)
             {
                 // The spray starts only when a paint bomb reaches the bottom row. It locks input
                 // and freezes the timer until the spray ends.
@@ -467,7 +467,7 @@ public class ColumnScript : MonoBehaviour
                 index = Random.Range(0, ColorHexagonsList.Count - 1);
                 // Draws again until it finds a plain tile, so a column with no plain tiles would
                 // loop forever.
-                while (ColorHexagonsList[index].blockType != BlockType.None)
+                while (ColorHexagonsList[index] == null || ColorHexagonsList[index].blockType != BlockType.None)
                 {
                     index = Random.Range(0, numberOfRows);
                 }
@@ -475,7 +475,7 @@ public class ColumnScript : MonoBehaviour
             else
             {
                 index = Random.Range(0, ColorHexagonsList.Count);
-                while (ColorHexagonsList[index].blockType != BlockType.None)
+                while (ColorHexagonsList[index] == null || ColorHexagonsList[index].blockType != BlockType.None)
                 {
                     index = Random.Range(0, numberOfRows);
                 }

@@ -277,6 +277,7 @@ public class ControlBlock : MonoBehaviour {
 			isFervor=false;
 			countComboFerver=0;
 			countCombo=0;
+			EffectManager.instance.DestroyEffect(Effects.Fever);
 			GUIManager.instance.ClearFerverGUI();
 		}
 		remainTimeBreakFervorWhenNoAction=timeBreakFervorWhenNoAction;
@@ -322,9 +323,11 @@ public class ControlBlock : MonoBehaviour {
 	/// </summary>
 	void MakeBigBomb(){
 		// The count only starts outside fever. Once started, it keeps advancing during fever.
-		if(continueComboSameColor==0 && !isFervor){
-			currentColor=listBurst[0].ID;
-			continueComboSameColor++;
+		if(continueComboSameColor==0){
+			if(!isFervor){
+				currentColor=listBurst[0].ID;
+				continueComboSameColor++;
+			}
 		}
 		else if(continueComboSameColor<(limitComboToMakeBigBomb-1)){
 			if(listBurst[0].ID==currentColor){
@@ -564,6 +567,8 @@ public class ControlBlock : MonoBehaviour {
 			listBurst.Add(po);
 		}
 
+		// Counted afresh for each bomb, so a chained bomb does not add to an earlier bomb's counts.
+		listCountPerColor=new int[5];
 		for(int i=0;i<ColumnManager.instance.gameColumns.Length;i++){
 			for(int j=0;j<ColumnManager.instance.gameColumns[i].ColorHexagonsList.Count;j++){
 				// Only IDs 1 to 5 are counted, and an ID maps to listCountPerColor[ID-1]. An ID of

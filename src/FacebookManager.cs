@@ -150,9 +150,9 @@ public class FacebookManager : MonoBehaviour {
 	public void FilterFriend()
 	{
 		for (int i = 0; i < listPlayed.data.Count; i ++) {
-			// Find returns the first friend whose id differs, so each pass removes at most one
-			// entry; Remove on a null result removes nothing.
-			listFriend.data.Remove(listFriend.data.Find(x => x.id != listPlayed.data[i].user.id));
+			// Each pass removes the friend who has played, if any; Remove on a null result removes
+			// nothing.
+			listFriend.data.Remove(listFriend.data.Find(x => x.id == listPlayed.data[i].user.id));
 		}
 	}
 
@@ -184,6 +184,7 @@ public class FacebookManager : MonoBehaviour {
 		Debug.Log (apiQuery);
 		if (!string.IsNullOrEmpty (result.Error)) {
 			Debug.Log ("GET FRIEND FALSE: " + result.Error);
+			GUIManager.instance.ShowLoading(false);
 		} else {
 			// Checked with Contains in this order, so a query holding several markers takes the
 			// first matching branch.
@@ -271,12 +272,15 @@ public class FacebookManager : MonoBehaviour {
 
 	IEnumerator POSTData(int type)
 	{
-		// Built by concatenation, so a name containing a quote produces invalid JSON; game is
-		// fixed at 2.
-		string jsonString = "{ \"userid\":\"" + myFacebook.id + 
-			"\",\"username\":\"" + myFacebook.name + "\",\"uri\":\"" + 
-				"" + "\",\"score\":" + SaveManager.MyProfile.BestScore + ",\"login\":" + type + ","+
-				"\"game\":" + 2 +"}";
+		// Written by the JSON writer, so quotes in the name are escaped; game is fixed at 2.
+		JsonData info = new JsonData();
+		info["userid"] = myFacebook.id;
+		info["username"] = myFacebook.name;
+		info["uri"] = "";
+		info["score"] = SaveManager.MyProfile.BestScore;
+		info["login"] = type;
+		info["game"] = 2;
+		string jsonString = info.ToJson();
 
 		Debug.Log (jsonString);
 

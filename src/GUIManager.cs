@@ -531,9 +531,10 @@ public class GUIManager : MonoBehaviour {
 
     IEnumerator AddTotalScore(int score)
     {
-        // Always counts from 0. A score of 0 or less skips the loop and goes straight to the badge
-        // and save.
+        // Always counts from 0. A score of 0 or less skips the loop, shows 0 and goes straight to
+        // the badge and save.
         int temp = 0;
+        resultClass.lblTotalScore.text = temp.ToString();
         int step = (score) / 50;
         while (temp < score)
         {

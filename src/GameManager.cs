@@ -103,6 +103,7 @@ public class GameManager : MonoBehaviour
         numberOfColumns = LevelStructure.instance.numberOfColumns;
         numberOfRows = LevelStructure.instance.numberOfRows;
         numberOfItemsPoppedInaRow = 0;
+        isPlaySound = false;
 
         randomGenerator = new System.Random();
 
@@ -178,7 +179,7 @@ public class GameManager : MonoBehaviour
             GUIManager.instance.ColorBombBar = power;
 
             // The timeout sound plays once per round under 12 seconds; isPlaySound is cleared when
-            // time runs out.
+            // time runs out and when a round is set up.
             if (time <= 12 && !isPlaySound && time > 0)
             {
                 AudioManager.instance.PlaySoundEffect(SoundEffects.TimeOut);

@@ -121,7 +121,7 @@ public class GameOperations : MonoBehaviour
         else
         {
             AddMissingItems();
-            delay = baseDelay;
+            this.delay = baseDelay;
             GameManager.numberOfItemsPoppedInaRow = 0;
         }
     }
@@ -282,11 +282,13 @@ public class GameOperations : MonoBehaviour
         {
             for (int j = 0; j < ColumnManager.instance.gameColumns[i].ColorHexagonsList.Count; j++)
             {
-                // The row index is bounded by column i's count but used on a random column.
-                ColorHexagon firstHex = ColumnManager.instance.gameColumns[UnityEngine.Random.Range(0, ColumnManager.instance.gameColumns.Length)].ColorHexagonsList[UnityEngine.Random.Range(0, ColumnManager.instance.gameColumns[i].ColorHexagonsList.Count)];
+                // The row index is bounded by the count of the random column it is used on.
+                ColumnScript randomColumn = ColumnManager.instance.gameColumns[UnityEngine.Random.Range(0, ColumnManager.instance.gameColumns.Length)];
+                ColorHexagon firstHex = randomColumn.ColorHexagonsList[UnityEngine.Random.Range(0, randomColumn.ColorHexagonsList.Count)];
                 while (!firstHex.checkRandom)
                 {
-                    firstHex = ColumnManager.instance.gameColumns[UnityEngine.Random.Range(0, ColumnManager.instance.gameColumns.Length)].ColorHexagonsList[UnityEngine.Random.Range(0, ColumnManager.instance.gameColumns[i].ColorHexagonsList.Count)];
+                    randomColumn = ColumnManager.instance.gameColumns[UnityEngine.Random.Range(0, ColumnManager.instance.gameColumns.Length)];
+                    firstHex = randomColumn.ColorHexagonsList[UnityEngine.Random.Range(0, randomColumn.ColorHexagonsList.Count)];
                     firstHex.checkRandom = true;
                 }
 

@@ -19,8 +19,7 @@ public static class SaveManager {
             if (File.Exists(Application.dataPath + "/PlayerProfile.dat")) {
                 XmlSerializer bf = new XmlSerializer(typeof(PlayerProfile));
                 FileStream file = File.Open(Application.dataPath + "/PlayerProfile.dat", FileMode.Open);
-                MyProfile = (PlayerProfile) bf.Deserialize(file);
-                file.Close();
+                try { MyProfile = (PlayerProfile) bf.Deserialize(file); } finally { file.Close(); }
             } else {
                 MyProfile = new PlayerProfile();
             }
@@ -28,8 +27,7 @@ public static class SaveManager {
             if (File.Exists(Application.persistentDataPath + "/PlayerProfile.dat")) {
                 XmlSerializer bf = new XmlSerializer(typeof(PlayerProfile));
                 FileStream file = File.Open(Application.persistentDataPath + "/PlayerProfile.dat", FileMode.Open);
-                MyProfile = (PlayerProfile) bf.Deserialize(file);
-                file.Close();
+                try { MyProfile = (PlayerProfile) bf.Deserialize(file); } finally { file.Close(); }
             } else {
                 MyProfile = new PlayerProfile();
             }
@@ -57,8 +55,7 @@ public static class SaveManager {
             if (File.Exists(Application.dataPath + "/PlayerConfig.dat")) {
                 XmlSerializer bf = new XmlSerializer(typeof(PlayerConfig));
                 FileStream file = File.Open(Application.dataPath + "/PlayerConfig.dat", FileMode.Open);
-                MyConfig = (PlayerConfig) bf.Deserialize(file);
-                file.Close();
+                try { MyConfig = (PlayerConfig) bf.Deserialize(file); } finally { file.Close(); }
             } else {
                 MyConfig = new PlayerConfig();
             }
@@ -66,8 +63,7 @@ public static class SaveManager {
             if (File.Exists(Application.persistentDataPath + "/PlayerConfig.dat")) {
                 XmlSerializer bf = new XmlSerializer(typeof(PlayerConfig));
                 FileStream file = File.Open(Application.persistentDataPath + "/PlayerConfig.dat", FileMode.Open);
-                MyConfig = (PlayerConfig) bf.Deserialize(file);
-                file.Close();
+                try { MyConfig = (PlayerConfig) bf.Deserialize(file); } finally { file.Close(); }
             } else {
                 MyConfig = new PlayerConfig();
             }

@@ -1426,6 +1426,7 @@ public class TutorialManager : MonoBehaviour
                     break;
                 case Message.ConditionPaint:
                     ChangeMessage(Message.PaintBomb);
+                    ShowHand();
                     break;
                 case Message.PaintBomb:
                     ChangeMessage(Message.NearTheEnd);

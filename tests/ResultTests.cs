@@ -77,12 +77,16 @@ public class ResultTests
             Assert.True(GameManager.instance.time < paused - 0.9f);
 
             ColorHexagon old = Board.Hex(4, 4);
+            GameManager.instance.time = 12.1f;
+            play.Run("wait 0.2");
+            Assert.Contains("audio: timeOut (loop)", play.Screen);
             play.Run("click PauseGame", "click Retry", "wait 0.5");
             Assert.True(old == null);
             Assert.Contains("GameWindow/Score: 0", play.Screen);
             Assert.Contains("CountdownLabel: 3", play.Screen);
             play.Run("wait 4");
             Assert.Equal(GameState.Playing, GameManager.instance.gameState);
+            Assert.Contains("audio: - vol", play.Screen);
 
             play.Run("click PauseGame", "click PlayAgain", "wait 1");
             Assert.Contains("windows: TopWindow, RankWindow, GridWindow", play.Screen);

@@ -110,6 +110,21 @@ public class RulesTests
             column.DeleteBurstedItems(2);
             Assert.DoesNotContain(h3, column.ColorHexagonsList);
             Assert.Contains(h5, column.ColorHexagonsList);
+
+            ColumnScript sparse = ColumnManager.instance.gameColumns[4];
+            for (int r = 1; r < 6; r++)
+            {
+                Object.Destroy(sparse.ColorHexagonsList[r].gameObject);
+                sparse.ColorHexagonsList[r] = null;
+            }
+            sparse.itemAvailability = new[] { 1, 0, 0, 0, 0, 0 };
+            sparse.ColorHexagonsList[0].burst = true;
+            sparse.DeleteBurstedItems();
+            ControlBlock.instance.makeLinearBomb = true;
+            GameOperations.instance.randomColumnIndexToMakeLinearBomb = 4;
+            sparse.AddMissingItems();
+            Assert.Equal(BlockType.LinearBomb, sparse.ColorHexagonsList[0].blockType);
+            Assert.All(sparse.ColorHexagonsList.Skip(1), Assert.Null);
         }
     }
 
@@ -185,17 +200,17 @@ public class RulesTests
     }
 
     [Fact]
-    public void FilterFriendRemovesOneFriendAPass()
+    public void FilterFriendRemovesTheFriendsWhoHavePlayed()
     {
         using (var play = new Play().ToMain())
         {
             FacebookManager fb = FacebookManager.Instance;
             fb.listPlayed = new FacebookListPlayed();
-            fb.listPlayed.data.Add(new FacebookPlayed { user = new FacebookFriend { id = "1", name = "A" } });
+            foreach (string id in new[] { "1", "3" }) fb.listPlayed.data.Add(new FacebookPlayed { user = new FacebookFriend { id = id, name = id } });
             fb.listFriend = new FacebookListFriend();
             foreach (string id in new[] { "1", "2", "3" }) fb.listFriend.data.Add(new FacebookFriend { id = id, name = id });
             fb.FilterFriend();
-            Assert.Equal(new[] { "1", "3" }, fb.listFriend.data.Select(f => f.id));
+            Assert.Equal(new[] { "2" }, fb.listFriend.data.Select(f => f.id));
         }
     }
 }
