@@ -43,14 +43,14 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     void InitSound()
     {
-        AudioSource[] tmp = audioCamera.GetComponents<AudioSource>();
+        AudioSource[] sources = audioCamera.GetComponents<AudioSource>();
 
         soundEffectsAudio = new AudioSource[4];
 
-        soundEffectsAudio[0] = tmp[0];
-        soundEffectsAudio[1] = tmp[1];
-        soundEffectsAudio[2] = tmp[2];
-        soundEffectsAudio[3] = tmp[3];
+        soundEffectsAudio[0] = sources[0];
+        soundEffectsAudio[1] = sources[1];
+        soundEffectsAudio[2] = sources[2];
+        soundEffectsAudio[3] = sources[3];
     }
 
 
@@ -58,41 +58,34 @@ public class AudioManager : MonoBehaviour
 
     public void PlaySoundEffect(SoundEffects soundEffect)
     {
-        AudioClip tmp = null;
         switch (soundEffect)
         {
             case SoundEffects.BlockFalling:
-                tmp = blockFalling;
-                soundEffectsAudio[2].clip = tmp;
+                soundEffectsAudio[2].clip = blockFalling;
                 soundEffectsAudio[2].Play();
                 break;
             case SoundEffects.DestroyBlockFever:
-                tmp = destroyBlockFever;
-                soundEffectsAudio[3].clip = tmp;
+                soundEffectsAudio[3].clip = destroyBlockFever;
                 soundEffectsAudio[3].Play();
                 break;
             case SoundEffects.TimeOut:
-                tmp = timeOut;
-                soundEffectsAudio[0].clip = tmp;
+                soundEffectsAudio[0].clip = timeOut;
                 // The time-out warning loops until it is stopped, or until game-over or ready
                 // replaces it.
                 soundEffectsAudio[0].loop = true;
                 soundEffectsAudio[0].Play();
                 break;
             case SoundEffects.StartFever:
-                tmp = startFever;
-                soundEffectsAudio[3].clip = tmp;
+                soundEffectsAudio[3].clip = startFever;
                 soundEffectsAudio[3].Play();
                 break;
             case SoundEffects.GameOver:
-                tmp = gameOver;
-                soundEffectsAudio[0].clip = tmp;
+                soundEffectsAudio[0].clip = gameOver;
                 soundEffectsAudio[0].loop = false;
                 soundEffectsAudio[0].Play();
                 break;
             case SoundEffects.Ready:
-                tmp = ready;
-                soundEffectsAudio[0].clip = tmp;
+                soundEffectsAudio[0].clip = ready;
                 soundEffectsAudio[0].loop = false;
                 soundEffectsAudio[0].Play();
                 break;
@@ -106,13 +99,13 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void PlaySoundEffect(SoundEffects soundEffect, int index)
     {
-        AudioClip tmp = null;
+        AudioClip clip = null;
         if (soundEffect == SoundEffects.InRows)
         {
-            tmp = inRows[index];
+            clip = inRows[index];
         }
 
-        soundEffectsAudio[1].clip = tmp;
+        soundEffectsAudio[1].clip = clip;
         soundEffectsAudio[1].Play();
     }
 

@@ -505,7 +505,7 @@ public class ColumnScript : MonoBehaviour
                     SetProperties(index, blockType, "block_clock" + ColorHexagonsList[index].ID, -1);
                     // A clock bomb goes back to a plain tile after the set number of seconds of
                     // play time.
-                    StartCoroutine(ChangeItem(ColorHexagonsList[index], BlockType.None, SpecialBlock.Color, (float)ControlBlock.instance.numberSecondToDisappear));
+                    StartCoroutine(ChangeItem(ColorHexagonsList[index], BlockType.None, SpecialBlock.Color, ControlBlock.instance.numberSecondToDisappear));
                     break;
                 case BlockType.PaintBomb:
                     SetProperties(index, blockType, "block_paint", 8);

@@ -173,7 +173,7 @@ public class ControlBlock : MonoBehaviour {
 										// Flood fill from the tapped block fills listBurst. It
 										// must run before the fever expansion and the size test
 										// below, because both read the list.
-										CheckCanburst(hit.collider.gameObject.GetComponent<ColorHexagon>());
+										CheckCanburst(cHex);
 
 									if(isFervor){
 									CheckburstFervor();
@@ -183,7 +183,7 @@ public class ControlBlock : MonoBehaviour {
 									// Three or more connected same-coloured blocks clear the
 									// group. Anything smaller counts as a failed tap, which resets
 									// the combo and costs power.
-									if(listBurst   .Count >= 3){
+									if(listBurst.Count >= 3){
 										CheckTapType ();
 										MakeLinearBomb();
 										MakeBigBomb();

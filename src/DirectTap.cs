@@ -56,25 +56,25 @@ public class DirectTap : MonoBehaviour
         instance = this;
         // Handlers are added in Awake but removed in OnDisable, so re-enabling the object does not
         // add them back.
-        DirectTapPluginAndroid.onStartWaiting += new System.Action(DirectTapOnStartWaiting);
-        DirectTapPluginAndroid.onShow += new System.Action(DirectTapOnShow);
-        DirectTapPluginAndroid.onShowNotPossible += new System.Action<int>(DirectTapOnShowNotPossible);
-        DirectTapPluginAndroid.onDismiss += new System.Action<int>(DirectTapOnDismiss);
+        DirectTapPluginAndroid.onStartWaiting += DirectTapOnStartWaiting;
+        DirectTapPluginAndroid.onShow += DirectTapOnShow;
+        DirectTapPluginAndroid.onShowNotPossible += DirectTapOnShowNotPossible;
+        DirectTapPluginAndroid.onDismiss += DirectTapOnDismiss;
         // Assigned rather than added: this replaces any earlier handler.
-        DirectTapPluginAndroid.isQuitOnShowNotPossible = new System.Func<int, bool>(HandleDirectTapOnShowNotPossible);
-        DirectTapPluginAndroid.onReceiveAds += new System.Action<List<DirectTapPluginAndroid.DirectTapAd>>(DirectTapOnReceiveAds);
-        DirectTapPluginAndroid.onFailedToReceiveAds += new System.Action<int>(DirectTapOnFailedToReceiveAds);
+        DirectTapPluginAndroid.isQuitOnShowNotPossible = HandleDirectTapOnShowNotPossible;
+        DirectTapPluginAndroid.onReceiveAds += DirectTapOnReceiveAds;
+        DirectTapPluginAndroid.onFailedToReceiveAds += DirectTapOnFailedToReceiveAds;
     }
 
     void OnDisable()
     {
         writeLog("OnDisable");
-        DirectTapPluginAndroid.onStartWaiting -= new System.Action(DirectTapOnStartWaiting);
-        DirectTapPluginAndroid.onShow -= new System.Action(DirectTapOnShow);
-        DirectTapPluginAndroid.onShowNotPossible -= new System.Action<int>(DirectTapOnShowNotPossible);
-        DirectTapPluginAndroid.onDismiss -= new System.Action<int>(DirectTapOnDismiss);
-        DirectTapPluginAndroid.onReceiveAds -= new System.Action<List<DirectTapPluginAndroid.DirectTapAd>>(DirectTapOnReceiveAds);
-        DirectTapPluginAndroid.onFailedToReceiveAds -= new System.Action<int>(DirectTapOnFailedToReceiveAds);
+        DirectTapPluginAndroid.onStartWaiting -= DirectTapOnStartWaiting;
+        DirectTapPluginAndroid.onShow -= DirectTapOnShow;
+        DirectTapPluginAndroid.onShowNotPossible -= DirectTapOnShowNotPossible;
+        DirectTapPluginAndroid.onDismiss -= DirectTapOnDismiss;
+        DirectTapPluginAndroid.onReceiveAds -= DirectTapOnReceiveAds;
+        DirectTapPluginAndroid.onFailedToReceiveAds -= DirectTapOnFailedToReceiveAds;
     }
 
     public void DirectTapOnStartWaiting()
@@ -364,12 +364,12 @@ public class DirectTap : MonoBehaviour
     {
         // Converts pixels to dp against the 160 dpi baseline. Example: 300 px at 320 dpi is 150
         // dp. Fractions are truncated, and a zero Screen.dpi gives a bad value.
-        return (int)((float)pixel * 160.0f / (float)Screen.dpi);
+        return (int)(pixel * 160.0f / Screen.dpi);
     }
 
     public static int DpToPixel(int dp)
     {
         // The reverse of PixelToDp. Example: 2 dp at 320 dpi is 4 px.
-        return (int)((float)dp * (float)Screen.dpi / 160.0f);
+        return (int)(dp * Screen.dpi / 160.0f);
     }
 }

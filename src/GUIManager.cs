@@ -231,7 +231,7 @@ public class GUIManager : MonoBehaviour {
         yield return new WaitForSeconds(resultClass.iconExpTween.Length * 0.05f + 1f);
 
         float currentSlider = commonClass.sliderExp.value;
-        float targetValue = (float)currentExp / (float)maxExp;
+        float targetValue = (float)currentExp / maxExp;
 
         // The bar moves 0.02 per frame, so a full bar takes about 50 frames. While levels remain,
         // it runs past 1, wraps to 0 and bumps the level label. On the final pass it clamps to the
@@ -324,8 +324,7 @@ public class GUIManager : MonoBehaviour {
             // The score is read back from the result label. The setter writes it with plain
             // ToString, with no separators, so int.Parse accepts it. Any other text in that label
             // throws here.
-            int temp = int.Parse(resultClass.lblMyScore.text);
-            return temp;
+            return int.Parse(resultClass.lblMyScore.text);
         }
         set
         {
@@ -1201,7 +1200,6 @@ public class GUIManager : MonoBehaviour {
 
     internal void ShowConfigWindow(bool show)
     {
-        Animator animator = configClass.configWindow.GetComponentInChildren<Animator>();
         SaveManager.LoadConfig();
         if (show)
         {

@@ -221,7 +221,7 @@ public class GameManager : MonoBehaviour
         GUIManager.instance.Level = SaveManager.MyProfile.Level;
         GUIManager.instance.TotalCoin = SaveManager.MyProfile.Coin;
 
-        GUIManager.instance.CurrentExp = (float)(SaveManager.MyProfile.Exp) / (float)(SaveManager.MyProfile.MaxExp);
+        GUIManager.instance.CurrentExp = (float)SaveManager.MyProfile.Exp / SaveManager.MyProfile.MaxExp;
     }
     internal void SetResultData()
     {

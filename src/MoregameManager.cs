@@ -54,9 +54,8 @@ public class MoregameManager : MonoBehaviour
         }
         else
         {
-            string xml = www.text;
             // Only the Android list is built and passed to the GUI.
-            xmlDoc.LoadXml(xml);
+            xmlDoc.LoadXml(www.text);
             GetGameAndroid();
             GUIManager.instance.LoadMoreGame(lstAndroid);
         }
