@@ -6,7 +6,7 @@ public class ColorHexagon : MonoBehaviour
 {
     public BlockType blockType;
     public SpecialBlock specialBlock;
-    #region PUBLIC_CONSTANTS
+    #region PUBLIC_MEMBERS
     public bool burst=false;
     public bool check=false;
     public bool checkBurst=false;
@@ -160,16 +160,16 @@ public class ColorHexagon : MonoBehaviour
 		    // first effect.
 		    if (ID <= GamePrefabs.instance.starParticles.Length)
             {
-                GameObject pr = (GameObject)Instantiate(GamePrefabs.instance.starParticles[ID - 1]);
+                GameObject particle = (GameObject)Instantiate(GamePrefabs.instance.starParticles[ID - 1]);
 
-                pr.transform.localPosition = transform.position;
+                particle.transform.localPosition = transform.position;
             }
 
             else
             {
-                GameObject pr = (GameObject)Instantiate(GamePrefabs.instance.starParticles[0]);
+                GameObject particle = (GameObject)Instantiate(GamePrefabs.instance.starParticles[0]);
 
-                pr.transform.localPosition = transform.position;
+                particle.transform.localPosition = transform.position;
             }
 			
 			Dest();
@@ -286,15 +286,15 @@ public class ColorHexagon : MonoBehaviour
     {
         if (ID <= GamePrefabs.instance.starParticles.Length)
         {
-            GameObject pr = (GameObject)Instantiate(GamePrefabs.instance.starParticles[ID - 1]);
+            GameObject particle = (GameObject)Instantiate(GamePrefabs.instance.starParticles[ID - 1]);
 
-            pr.transform.localPosition = transform.position;
+            particle.transform.localPosition = transform.position;
         }
         else
         {
-            GameObject pr = (GameObject)Instantiate(GamePrefabs.instance.starParticles[0]);
+            GameObject particle = (GameObject)Instantiate(GamePrefabs.instance.starParticles[0]);
 
-            pr.transform.localPosition = transform.position;
+            particle.transform.localPosition = transform.position;
         }
 
         Hide();

@@ -80,17 +80,17 @@ public class ColumnScript : MonoBehaviour
 
                 GameObject HexagonPrefab = GameManager.instance.ColorHexagonPrefabs[pickBlockType];
 
-                GameObject col = (GameObject)Instantiate(HexagonPrefab, Vector3.zero, Quaternion.identity);
+                GameObject hexagon = (GameObject)Instantiate(HexagonPrefab, Vector3.zero, Quaternion.identity);
 
-                ColorHexagon pScript = col.GetComponent<ColorHexagon>();
-                pScript.myColumnScript = this;
-                pScript.indexInColumn = i;
+                ColorHexagon hexagonScript = hexagon.GetComponent<ColorHexagon>();
+                hexagonScript.myColumnScript = this;
+                hexagonScript.indexInColumn = i;
 
-                ColorHexagonsList.Add(pScript);
+                ColorHexagonsList.Add(hexagonScript);
 
-                col.transform.parent = transform;
-                col.transform.localScale = Vector3.one;
-                col.transform.localPosition = blockParents[i].localPosition;
+                hexagon.transform.parent = transform;
+                hexagon.transform.localScale = Vector3.one;
+                hexagon.transform.localPosition = blockParents[i].localPosition;
             }
         }
     }

@@ -27,7 +27,7 @@ public class ControlBlock : MonoBehaviour {
 
 	internal int currentPriority=1;
 
-	#region Link Bomb
+	#region Linear Bomb
 
 	internal bool makeLinearBomb;
 	internal bool burstingLinearBomb;

@@ -19,7 +19,7 @@ public class FacebookManager : MonoBehaviour {
 	/// requests can be routed by the wrong one.
 	/// </summary>
 	private string apiQuery;
-	private bool logined;
+	private bool loginRequested;
 
 	public FacebookListFriend listFriend;
 	public FacebookListPlayed listPlayed;
@@ -48,12 +48,12 @@ public class FacebookManager : MonoBehaviour {
 		Debug.Log("FB.Init completed: Is user logged in? " + FB.IsLoggedIn);
 		isInit = true;
 
-		// A login requested before init finished sets logined, so init completion retries the
-		// login instead of showing the login screen.
-		if (!FB.IsLoggedIn && !logined) {
+		// A login requested before init finished sets loginRequested, so init completion retries
+		// the login instead of showing the login screen.
+		if (!FB.IsLoggedIn && !loginRequested) {
 			Debug.Log("INIT FACEBOOK NOT LOGIN:" + isInit);
 			GUIManager.instance.ShowLogin(true);
-		} else if (!FB.IsLoggedIn && logined) {
+		} else if (!FB.IsLoggedIn && loginRequested) {
 			CallFBLogin ();
 		}
 		
@@ -70,7 +70,7 @@ public class FacebookManager : MonoBehaviour {
 	public void CallFBLogin()
 	{
 		// Set before the init check so OnInitComplete knows a login was asked for.
-		logined = true;
+		loginRequested = true;
 		if (isInit && !FB.IsLoggedIn) 
 		{
 			FB.Login("email,publish_actions,user_friends,public_profile" ,LoginCallback);

@@ -27,37 +27,37 @@ public class ItemData : MonoBehaviour {
     {
         TextAsset textAsset = (TextAsset)Resources.Load("ItemShop/item_info", typeof(TextAsset));
         xmlDoc.LoadXml(textAsset.text);
-        XmlNodeList tmpItemInfo = xmlDoc.GetElementsByTagName("item");
+        XmlNodeList itemNodes = xmlDoc.GetElementsByTagName("item");
 
-        foreach (XmlNode itemInfo in tmpItemInfo)
+        foreach (XmlNode itemNode in itemNodes)
         {
-            XmlNodeList itemContent = itemInfo.ChildNodes;
+            XmlNodeList itemContent = itemNode.ChildNodes;
 
-            ItemInfo itemInfor = new ItemInfo();
+            ItemInfo itemInfo = new ItemInfo();
             // Unknown child tags are skipped, and a missing tag leaves that field at its default.
             // Price and level must be plain integers or int.Parse throws.
-            foreach (XmlNode xmll in itemContent)
+            foreach (XmlNode child in itemContent)
             {
-                switch (xmll.Name)
+                switch (child.Name)
                 {
                     case "name":
-                        itemInfor.Name = xmll.InnerText;
+                        itemInfo.Name = child.InnerText;
                         break;
                     case "description":
-                        itemInfor.Description = xmll.InnerText;
+                        itemInfo.Description = child.InnerText;
                         break;
                     case "price":
-                        itemInfor.Price = int.Parse(xmll.InnerText);
+                        itemInfo.Price = int.Parse(child.InnerText);
                         break;
                     case "level":
-                        itemInfor.Level = int.Parse(xmll.InnerText);
+                        itemInfo.Level = int.Parse(child.InnerText);
                         break;
                     default:
                         break;
                 }
             }
 
-            listItemInfo.Add(itemInfor);
+            listItemInfo.Add(itemInfo);
         }
     }
 }

@@ -42,19 +42,19 @@ public class ItemManager : MonoBehaviour
                         switch (io.ID)
                         {
                             case 0:
-                                StartCoroutine(UsingItem1());
+                                StartCoroutine(UsingPaintBomb());
                                 break;
                             case 1:
-                                UsingItem2();
+                                UsingColorSplashBomb();
                                 break;
                             case 2:
-                                UsingItem3();
+                                UsingColorBomb();
                                 break;
                             case 3:
-                                UsingItem4();
+                                UsingBigBomb();
                                 break;
                             case 4:
-                                UsingItem5();
+                                UsingLinearBomb();
                                 break;
                             default:
                                 break;
@@ -68,29 +68,29 @@ public class ItemManager : MonoBehaviour
     /// <summary>
     /// Hints stop first and painting waits 0.1 s, so no hint animation runs while tiles repaint.
     /// </summary>
-    IEnumerator UsingItem1()
+    IEnumerator UsingPaintBomb()
     {
         GameOperations.instance.StopShowingHint();
         yield return new WaitForSeconds(0.1f);
         GameOperations.instance.ChangeItemPaint();
     }
 
-    void UsingItem2()
+    void UsingColorSplashBomb()
     {
         GameOperations.instance.ChangeItem(BlockType.ColorSplashBomb, SpecialBlock.Color);
     }
 
-    void UsingItem3()
+    void UsingColorBomb()
     {
         GameOperations.instance.ChangeItem(BlockType.ColorBomb, SpecialBlock.Color);
     }
 
-    void UsingItem4()
+    void UsingBigBomb()
     {
         GameOperations.instance.ChangeItem(BlockType.BigBomb, SpecialBlock.Color);
     }
 
-    void UsingItem5()
+    void UsingLinearBomb()
     {
         GameOperations.instance.ChangeItem(BlockType.LinearBomb, SpecialBlock.Color);
     }

@@ -78,21 +78,21 @@ public class MoregameManager : MonoBehaviour
             {
                 Game game = new Game();
                 XmlNodeList childNodes = child.ChildNodes;
-                foreach (XmlNode child1 in childNodes)
+                foreach (XmlNode field in childNodes)
                 {
-                    switch (child1.Name)
+                    switch (field.Name)
                     {
                         case "id":
-                            game.Id = child1.InnerText;
+                            game.Id = field.InnerText;
                             break;
                         case "name":
-                            game.Name = child1.InnerText;
+                            game.Name = field.InnerText;
                             break;
                         case "icon_url":
-                            game.Icon_Url = child1.InnerText;
+                            game.Icon_Url = field.InnerText;
                             break;
                         case "ios_url":
-                            game.Access_Url = child1.InnerText;
+                            game.Access_Url = field.InnerText;
                             break;
                         default:
                             break;
@@ -119,21 +119,21 @@ public class MoregameManager : MonoBehaviour
             {
                 Game game = new Game();
                 XmlNodeList childNodes = child.ChildNodes;
-                foreach (XmlNode child1 in childNodes)
+                foreach (XmlNode field in childNodes)
                 {
-                    switch (child1.Name)
+                    switch (field.Name)
                     {
                         case "id":
-                            game.Id = child1.InnerText;
+                            game.Id = field.InnerText;
                             break;
                         case "name":
-                            game.Name = child1.InnerText;
+                            game.Name = field.InnerText;
                             break;
                         case "icon_url":
-                            game.Icon_Url = child1.InnerText;
+                            game.Icon_Url = field.InnerText;
                             break;
                         case "android_url":
-                            game.Access_Url = child1.InnerText;
+                            game.Access_Url = field.InnerText;
                             break;
                         default:
                             break;

@@ -22,10 +22,10 @@ public class PaintBombData {
     /// </summary>
     private static void ProcessGameDataFromString(string mapText)
     {
-        string[] tempData = mapText.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
-        numberOfPicture = int.Parse(tempData[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[0].Trim());
-        rows = int.Parse(tempData[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[1].Trim());
-        cols = int.Parse(tempData[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[2].Trim());
+        string[] lines = mapText.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+        numberOfPicture = int.Parse(lines[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[0].Trim());
+        rows = int.Parse(lines[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[1].Trim());
+        cols = int.Parse(lines[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[2].Trim());
 
         //Lấy ngẫu nhiên một maps
         int randomIndex = UnityEngine.Random.Range(0, numberOfPicture);
@@ -37,16 +37,16 @@ public class PaintBombData {
 
         // If no line matches the index, map stays all zeros. Trim also drops a trailing carriage
         // return when the file uses CRLF line endings.
-        for (int i = 0; i < tempData.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            if (tempData[i].Trim() == randomIndex.ToString())
+            if (lines[i].Trim() == randomIndex.ToString())
             {
                 for (int j = 0; j < rows; j++)
                 {
-                    string[] a = tempData[i + j + 1].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] values = lines[i + j + 1].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                     for (int k = 0; k < cols; k++)
                     {
-                        map[j, k] = int.Parse(a[k].Trim());
+                        map[j, k] = int.Parse(values[k].Trim());
                     }
                 }
                 break;
@@ -62,10 +62,10 @@ public class PaintBombData {
     }
     private static void ProcessGameDataFromString(string mapText, int pictureIndex)
     {
-        string[] tempData = mapText.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
-        numberOfPicture = int.Parse(tempData[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[0].Trim());
-        rows = int.Parse(tempData[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[1].Trim());
-        cols = int.Parse(tempData[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[2].Trim());
+        string[] lines = mapText.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+        numberOfPicture = int.Parse(lines[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[0].Trim());
+        rows = int.Parse(lines[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[1].Trim());
+        cols = int.Parse(lines[0].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)[2].Trim());
 
         // An out-of-range index, including a negative one, falls back to picture 0.
         if (pictureIndex > numberOfPicture - 1 || pictureIndex < 0)
@@ -74,16 +74,16 @@ public class PaintBombData {
         }
         map = new int[rows, cols];
 
-        for (int i = 0; i < tempData.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            if (tempData[i].Trim() == pictureIndex.ToString())
+            if (lines[i].Trim() == pictureIndex.ToString())
             {
                 for (int j = 0; j < rows; j++)
                 {
-                    string[] a = tempData[i + j + 1].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] values = lines[i + j + 1].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                     for (int k = 0; k < cols; k++)
                     {
-                        map[j, k] = int.Parse(a[k].Trim());
+                        map[j, k] = int.Parse(values[k].Trim());
                     }
                 }
                 break;
