@@ -302,17 +302,17 @@ public class GUIManager : MonoBehaviour {
     {
         // The Graph picture endpoint is fetched by user id. On failure the avatar stays hidden and
         // the error is only logged.
-        WWW url = new WWW("https://graph.facebook.com/" + FacebookManager.Instance.myFacebook.id + "/picture?type=large");
-        yield return url;
-        if (url.error != null)
+        WWW www = new WWW("https://graph.facebook.com/" + FacebookManager.Instance.myFacebook.id + "/picture?type=large");
+        yield return www;
+        if (www.error != null)
         {
-            Debug.Log("Error attempting to load profile image: " + url.error);
+            Debug.Log("Error attempting to load profile image: " + www.error);
             yield break;
         }
         else
         {
             commonClass.fbAvatar.gameObject.SetActive(true);
-            commonClass.fbAvatar.mainTexture = url.texture;
+            commonClass.fbAvatar.mainTexture = www.texture;
         }
     }
 
@@ -1010,15 +1010,15 @@ public class GUIManager : MonoBehaviour {
     {
         for (int i = 0; i < rankClass.listFriend.Count; i++)
         {
-            WWW url = new WWW("https://graph.facebook.com/" + rankClass.listFriend[i].ID + "/picture?type=large");
-            yield return url;
-            if (url.error != null)
+            WWW www = new WWW("https://graph.facebook.com/" + rankClass.listFriend[i].ID + "/picture?type=large");
+            yield return www;
+            if (www.error != null)
             {
-                Debug.Log("Error attempting to load profile image: " + url.error);
+                Debug.Log("Error attempting to load profile image: " + www.error);
             }
             else
             {
-                rankClass.listFriend[i].avatar.mainTexture = url.texture;
+                rankClass.listFriend[i].avatar.mainTexture = www.texture;
             }
         }
         loadedFriend = true;
@@ -1107,15 +1107,15 @@ public class GUIManager : MonoBehaviour {
     {
         for (int i = 0; i < rankClass.listWorld.Count; i++)
         {
-            WWW url = new WWW("https://graph.facebook.com/" + rankClass.listWorld[i].ID + "/picture?type=large");
-            yield return url;
-            if (url.error != null)
+            WWW www = new WWW("https://graph.facebook.com/" + rankClass.listWorld[i].ID + "/picture?type=large");
+            yield return www;
+            if (www.error != null)
             {
-                Debug.Log("Error attempting to load profile image: " + url.error);
+                Debug.Log("Error attempting to load profile image: " + www.error);
             }
             else
             {
-                rankClass.listWorld[i].avatar.mainTexture = url.texture;
+                rankClass.listWorld[i].avatar.mainTexture = www.texture;
             }
         }
         // Unlike the friend loader, this does not switch the grid visible. ShowGridFriend(false)

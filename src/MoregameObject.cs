@@ -26,18 +26,18 @@ public class MoregameObject : MonoBehaviour
 		set;
 	}
 	
-	IEnumerator SetIcon(string _url)
+	IEnumerator SetIcon(string url)
 	{
-		WWW url = new WWW(_url);
-		yield return url;				
+		WWW www = new WWW(url);
+		yield return www;				
 		// On a failed download the error is only logged and the old icon stays.
-		if (url.error != null)
+		if (www.error != null)
 		{			
-			Debug.Log(url.error);			
+			Debug.Log(www.error);			
 		}
 		else
 		{
-			icon.mainTexture = url.texture;
+			icon.mainTexture = www.texture;
 		}
 	}
 	
