@@ -53,8 +53,8 @@ public class TutorialManager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Only set to 0 in this class. Presumably read or incremented by the Ready button handler
-    /// outside it.
+    /// Only set to 0 in this class. TutorialEventReceiver counts the Ready and Play clicks in
+    /// them.
     /// </summary>
     public int clickReady { get; set; }
     public int clickPlayFromShop { get; set; }
